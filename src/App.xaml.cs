@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace spam_finder
+{
+    public partial class App : Application
+    {
+    }
+}
