@@ -186,6 +186,7 @@ namespace spam_finder
             // A fresh token source is needed because a cancelled one stays cancelled; reusing it
             // would stop the new run at once.
             tokenSource2 = new CancellationTokenSource();
+            ct = tokenSource2.Token;
 
             String host = "";
 
@@ -605,7 +606,7 @@ namespace spam_finder
 
             // Fields are joined with plain commas and no quoting, so a URL or issue text
             // containing a comma will spread across extra columns.
-            String ExportText = "\"ID\",\"Page URL\",\"Image URL\",\"Issue\"\r\n";
+            String ExportText = "\"ID\",\"Page URL\",\"Issue\"\r\n";
 
             foreach (SpamProblem item in ResultsGrid.Items)
             {

@@ -76,7 +76,10 @@ namespace spam_finder
                                         {
                                             if (HTMLBodyDiv.Attributes["content"].Value.Contains(";"))
                                             {
-                                                HTMLBodyDiv.Attributes["content"].Value = HTMLBodyDiv.Attributes["content"].Value.Split(';')[1];
+                                                // The usual form is "0; url=http://elsewhere.example/".
+                                                string refreshTarget = HTMLBodyDiv.Attributes["content"].Value.Split(';')[1];
+                                                int urlAt = refreshTarget.IndexOf("url=", StringComparison.OrdinalIgnoreCase);
+                                                HTMLBodyDiv.Attributes["content"].Value = (urlAt >= 0 ? refreshTarget.Substring(urlAt + 4) : refreshTarget).Trim();
                                             }
                                             Uri uri = new Uri(HTMLBodyDiv.Attributes["content"].Value);
                                             thisURL = uri.Host;
@@ -419,10 +422,9 @@ namespace spam_finder
                     }
                 }
 
-                // This divides hits by misses, not by the total word count. For example, 5 hits
-                // and 95 misses gives 5.26%. With zero misses the result is Infinity, or NaN when
-                // there are no words at all, and NaN never passes the threshold.
-                double percentage = (ResultHits / NotHits) * 100;
+                // Hits are divided by the number of words counted, so 5 hits in 100 words gives
+                // 5%. With no words at all the result is NaN, which never passes the threshold.
+                double percentage = (ResultHits / WordsWeCareAbout.Count) * 100;
                 
                 if (percentage > Properties.Settings.Default.AdultHitPercentage)
                 {
@@ -458,7 +460,7 @@ namespace spam_finder
                     }
                 }
 
-                double spampercentage = (ResultHitsSpam / NotHitsSpam) * 100;
+                double spampercentage = (ResultHitsSpam / WordsWeCareAbout.Count) * 100;
 
                 if (spampercentage > Properties.Settings.Default.SpamyHitPercentage)
                 {
