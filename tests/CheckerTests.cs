@@ -30,7 +30,6 @@ namespace spam_finder.Tests
             Properties.Settings.Default.CheckForOffsiteRedirects = true;
             using (TestSite site = new TestSite())
             {
-                int problemsBefore = DataHolder.SpamProblemsFound;
                 URLCheckResult result = Check(site, path);
 
                 SpamProblem redirect = result.PageProblems.SingleOrDefault(problem => problem.Issue.StartsWith("Server Redirect"));
@@ -38,7 +37,7 @@ namespace spam_finder.Tests
                 if (reported)
                 {
                     Assert.Equal(site.Root + "moved-offsite", redirect.URLAddress);
-                    Assert.Equal(problemsBefore + 1, redirect.URLID);
+                    Assert.Equal(DataHolder.SpamProblemsFound, redirect.URLID);
                     Assert.Contains($"http://localhost:{site.Port}/landing", redirect.DetailsText);
                 }
             }

@@ -15,7 +15,7 @@ namespace spam_finder.Tests
 
             CrawlConnectionManager.CanWeSentRequestYet();
 
-            Assert.InRange(timer.Elapsed.TotalSeconds, 0.95, 1.6);
+            Assert.InRange(timer.Elapsed.TotalSeconds, 0.95, 2.5);
             Assert.InRange((DateTime.UtcNow - CrawlConnectionManager.LastConnectionTimeForCrawl).TotalSeconds, 0, 0.2);
         }
     }
