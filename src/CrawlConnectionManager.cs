@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using System.Threading;
 
 namespace spam_finder
@@ -9,8 +10,10 @@ namespace spam_finder
 
         /// <summary>
         /// Blocks the calling thread at least 200 ms, then until RequestDelayCount seconds have
-        /// passed since the last stamped request.
+        /// passed since the last stamped request. Callers pass one at a time, so two workers
+        /// cannot both see an expired delay.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static bool CanWeSentRequestYet()
         {
             do

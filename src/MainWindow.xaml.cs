@@ -187,6 +187,8 @@ namespace spam_finder
             // would stop the new run at once.
             tokenSource2 = new CancellationTokenSource();
             ct = tokenSource2.Token;
+            // The run's tasks keep their own token, so a later Start cannot hide this run's Stop.
+            CancellationToken runToken = ct;
 
             String host = "";
 
@@ -279,7 +281,7 @@ namespace spam_finder
                             {
 
 
-                                if (tokenSource2.IsCancellationRequested)
+                                if (runToken.IsCancellationRequested)
                                 {
                                     Logger.AddToActivityLog("Tasks stopped by user.");
                                     GUIManager.EnableGUIForRun();
@@ -300,17 +302,18 @@ namespace spam_finder
                                     {
                                         currentObject = UrlsToCrawl.First();
                                         UrlsToCrawl.RemoveAt(0);
+                                        retryCount = 0;
                                     }
                                     catch
                                     {
                                         // An empty queue makes First() throw, which lands here. A
-                                        // worker sleeps 500 ms up to 6 times, about 3 seconds, so
-                                        // other workers can queue links from pages still in
-                                        // progress before it gives up.
+                                        // worker waits 500 ms with the queue unlocked up to 6 times
+                                        // in a row, about 3 seconds, so other workers can queue
+                                        // links from pages still in progress before it gives up.
                                         if (retryCount < 6)
                                         {
                                             retryCount++;
-                                            Thread.Sleep(500);
+                                            Monitor.Wait(UrlsToCrawl, 500);
                                             continue;
                                         }
                                         return;
@@ -321,8 +324,7 @@ namespace spam_finder
 
                                 var resultItem = checker.PerformCheckOnURL(currentObject, this);
 
-                                PagesCrawledCounter++;
-                                resultItem.URLID = PagesCrawledCounter;
+                                resultItem.URLID = Interlocked.Increment(ref PagesCrawledCounter);
 
                                 if (resultItem.NewListOFURLSToCheck != null)
                                 {
@@ -335,11 +337,11 @@ namespace spam_finder
                                             itemURL = itemURL.Substring(0, itemURL.Length - 1);
                                         }
                                         // if we have not already everything about
-                                        if (URlsWeKnownAbout.Contains(itemURL) == false)
+                                        lock (UrlsToCrawl)
                                         {
-                                            URlsWeKnownAbout.Add(itemURL);
-                                            lock (UrlsToCrawl)
+                                            if (URlsWeKnownAbout.Contains(itemURL) == false)
                                             {
+                                                URlsWeKnownAbout.Add(itemURL);
                                                 // Every discovered URL inherits the start host, so
                                                 // the checker compares each page against the site
                                                 // being scanned rather than the page's own host.
@@ -393,7 +395,7 @@ namespace spam_finder
                         }
                     }
 
-                    if (tokenSource2.IsCancellationRequested)
+                    if (runToken.IsCancellationRequested)
                     {
                         allAreDone = true;
                     }
@@ -403,7 +405,7 @@ namespace spam_finder
                 }
 
 
-                if (tokenSource2.IsCancellationRequested)
+                if (runToken.IsCancellationRequested)
                 {
                     Logger.AddToActivityLog("Task stopped by user.");
                 }
@@ -431,7 +433,7 @@ namespace spam_finder
 
                     Thread.Sleep(500);
 
-                    if (tokenSource2.IsCancellationRequested)
+                    if (runToken.IsCancellationRequested)
                     {
 
                         Logger.AddToActivityLog("Tasks stopped by user.");
