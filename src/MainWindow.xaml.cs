@@ -25,7 +25,7 @@ namespace spam_finder
     {
 
         public CancellationToken ct;
-        public CancellationTokenSource tokenSource2 = new CancellationTokenSource();
+        public CancellationTokenSource tokenSource = new CancellationTokenSource();
         public bool EndOfCheck = false;
         public bool EndOfSecondaryCheck = false;
         public int PagesCrawledCounter = 0;
@@ -104,18 +104,18 @@ namespace spam_finder
                 {
                     Application.Current.Dispatcher.Invoke(() =>
                     {
-                        var metroWindow = (Application.Current.MainWindow as MetroWindow);
+                        var metroWindow = Application.Current.MainWindow as MetroWindow;
                         metroWindow.MetroDialogOptions.ColorScheme = MetroDialogColorScheme.Accented;
                         DialogManager.ShowMessageAsync(metroWindow, "error", "Internet connection must be present", MessageDialogStyle.Affirmative, null);
                     });
 
 
                 }
-                catch (Exception lue)
+                catch (Exception)
                 {
                     Application.Current.Dispatcher.Invoke(() =>
                     {
-                        var metroWindow = (Application.Current.MainWindow as MetroWindow);
+                        var metroWindow = Application.Current.MainWindow as MetroWindow;
                         metroWindow.MetroDialogOptions.ColorScheme = MetroDialogColorScheme.Accented;
 
                         DialogManager.ShowMessageAsync(metroWindow, "error", "Internet connection must be present", MessageDialogStyle.Affirmative, null);
@@ -137,7 +137,7 @@ namespace spam_finder
         {
             Logger.AddToActivityLog("Tasks stopped by user");
             Logger.LoggerOn = false;
-            tokenSource2.Cancel();
+            tokenSource.Cancel();
             GUIManager.EnableGUIForRun();
 
         }
@@ -165,7 +165,7 @@ namespace spam_finder
         private void Start_Click(object sender, RoutedEventArgs e)
         {
 
-            ConcurrentBag<string> URlsWeKnownAbout = new ConcurrentBag<string>();
+            ConcurrentBag<string> URLsWeKnowAbout = new ConcurrentBag<string>();
 
 
             // All per-run counters and the download cache are reset here, because the window is
@@ -185,8 +185,8 @@ namespace spam_finder
 
             // A fresh token source is needed because a cancelled one stays cancelled; reusing it
             // would stop the new run at once.
-            tokenSource2 = new CancellationTokenSource();
-            ct = tokenSource2.Token;
+            tokenSource = new CancellationTokenSource();
+            ct = tokenSource.Token;
             // The run's tasks keep their own token, so a later Start cannot hide this run's Stop.
             CancellationToken runToken = ct;
 
@@ -251,8 +251,8 @@ namespace spam_finder
             String websiteAddress = WebsiteURLTextBox.Text;
             // Both forms of the start URL are recorded so links back to the home page, with or
             // without a trailing slash, are not crawled again.
-            URlsWeKnownAbout.Add(WebsiteURLTextBox.Text);
-            URlsWeKnownAbout.Add(WebsiteURLTextBox.Text + "/");
+            URLsWeKnowAbout.Add(WebsiteURLTextBox.Text);
+            URLsWeKnowAbout.Add(WebsiteURLTextBox.Text + "/");
 
             Task.Run(() =>
             {
@@ -336,12 +336,12 @@ namespace spam_finder
                                         {
                                             itemURL = itemURL.Substring(0, itemURL.Length - 1);
                                         }
-                                        // if we have not already everything about
+                                        // only URLs not seen before are queued
                                         lock (UrlsToCrawl)
                                         {
-                                            if (URlsWeKnownAbout.Contains(itemURL) == false)
+                                            if (URLsWeKnowAbout.Contains(itemURL) == false)
                                             {
-                                                URlsWeKnownAbout.Add(itemURL);
+                                                URLsWeKnowAbout.Add(itemURL);
                                                 // Every discovered URL inherits the start host, so
                                                 // the checker compares each page against the site
                                                 // being scanned rather than the page's own host.
@@ -417,7 +417,7 @@ namespace spam_finder
                 GUIManager.EnableGUIForRun();
 
 
-            }, tokenSource2.Token);
+            }, tokenSource.Token);
 
 
 
@@ -453,10 +453,10 @@ namespace spam_finder
                     {
                         // TimeSpan.Hours is only the 0–23 part of the span. Each part is zero
                         // padded, so 1 h 2 min 5 s shows as "01:02:05".
-                        TimeSpan timeRuning = DateTime.UtcNow - WhenStarted;
-                        string hours = timeRuning.Hours.ToString();
-                        string mins = timeRuning.Minutes.ToString();
-                        string secs = timeRuning.Seconds.ToString();
+                        TimeSpan timeRunning = DateTime.UtcNow - WhenStarted;
+                        string hours = timeRunning.Hours.ToString();
+                        string mins = timeRunning.Minutes.ToString();
+                        string secs = timeRunning.Seconds.ToString();
                         if (hours.Length == 1)
                         {
                             hours = "0" + hours;
@@ -476,10 +476,10 @@ namespace spam_finder
                         PagesCrawled.Content = "Pages crawled: " + PagesCrawledCounter.ToString();
                         ExternalLinksCheckedLabel.Content = "External links checked: " + DataHolder.ExternalLinksChecked.ToString();
                         PossibleIssueFoundLabel.Content = "Possible issues found: " + DataHolder.SpamProblemsFound.ToString();
-                        RunDuration.Content = $"Run duration: {hours.ToString()}:{mins.ToString()}:{secs.ToString()}";
+                        RunDuration.Content = $"Run duration: {hours}:{mins}:{secs}";
                     });
                 }
-            }, tokenSource2.Token);
+            }, tokenSource.Token);
 
 
         }
@@ -499,9 +499,9 @@ namespace spam_finder
             // rather than ending the app.
             try
             {
-                Button Bexp = sender as Button;
+                Button detailsButton = sender as Button;
 
-                var testv2 = (SpamProblem)Bexp.DataContext;
+                var clickedProblem = (SpamProblem)detailsButton.DataContext;
                 ResultsGrid.UnselectAllCells();
                 ResultsGrid.Items.Refresh();
 
@@ -509,34 +509,34 @@ namespace spam_finder
                 // The details window is chosen by the start of the issue text, so these prefixes
                 // must match the wording the checker writes. Issues with any other text open
                 // nothing.
-                if (testv2.Issue.StartsWith("Meta redirect") || testv2.Issue.StartsWith("Server Redirect"))
+                if (clickedProblem.Issue.StartsWith("Meta redirect") || clickedProblem.Issue.StartsWith("Server Redirect"))
                 {
-                    new ProblemDetailsOffSiteRedirect(this, testv2);
+                    new ProblemDetailsOffSiteRedirect(this, clickedProblem);
 
                 }
-                else if (testv2.Issue.StartsWith("Spammy links"))
+                else if (clickedProblem.Issue.StartsWith("Spammy links"))
                 {
-                    new ProblemDetailsLinkToSpammyDomain(this, testv2);
+                    new ProblemDetailsLinkToSpammyDomain(this, clickedProblem);
 
                 }
-                else if (testv2.Issue.StartsWith("Spammy content"))
+                else if (clickedProblem.Issue.StartsWith("Spammy content"))
                 {
-                    new ProblemDetailsCheckForSpammyContent(this, testv2);
+                    new ProblemDetailsCheckForSpammyContent(this, clickedProblem);
 
                 }
-                else if (testv2.Issue.StartsWith("Foreign content"))
+                else if (clickedProblem.Issue.StartsWith("Foreign content"))
                 {
-                    new ProblemDetailsForeignContent(this, testv2);
+                    new ProblemDetailsForeignContent(this, clickedProblem);
 
                 }
-                else if (testv2.Issue.StartsWith("Malware infection"))
+                else if (clickedProblem.Issue.StartsWith("Malware infection"))
                 {
-                    new ProblemDetailsGoogleMalware(this, testv2);
+                    new ProblemDetailsGoogleMalware(this, clickedProblem);
 
                 }
-                else if (testv2.Issue.StartsWith("Code") || testv2.Issue.StartsWith("Two") )
+                else if (clickedProblem.Issue.StartsWith("Code") || clickedProblem.Issue.StartsWith("Two") )
                 {
-                    new ProblemDetailsInjectedCode(this, testv2);
+                    new ProblemDetailsInjectedCode(this, clickedProblem);
 
                 }
 
@@ -592,7 +592,7 @@ namespace spam_finder
         {
             Logger.AddToActivityLog("Tasks stopped by user");
             Logger.LoggerOn = false;
-            tokenSource2.Cancel();
+            tokenSource.Cancel();
             GUIManager.EnableGUIForRun();
 
         }
