@@ -60,35 +60,35 @@ namespace spam_finder
                         // Only the first meta refresh tag is checked. The host test below is a
                         // plain substring match, so a redirect to any URL that contains the page's
                         // host text is not reported.
-                        HtmlNode HTMLBodyDiv = doc.DocumentNode.SelectSingleNode("//meta[@http-equiv='refresh']");
-                        if (HTMLBodyDiv != null)
-                            if (HTMLBodyDiv.Attributes["content"] != null && HTMLBodyDiv.Attributes["content"].Value != null)
+                        HtmlNode MetaRefreshTag = doc.DocumentNode.SelectSingleNode("//meta[@http-equiv='refresh']");
+                        if (MetaRefreshTag != null)
+                            if (MetaRefreshTag.Attributes["content"] != null && MetaRefreshTag.Attributes["content"].Value != null)
                             {
                                 string OriginalURLHost = "";
                                 try
                                 {
                                     Uri uri1 = new Uri(URL);
                                     OriginalURLHost = uri1.Host;
-                                    if (HTMLBodyDiv.Attributes["content"].Value.ToLower().Contains(OriginalURLHost.ToLower()) == false)
+                                    if (MetaRefreshTag.Attributes["content"].Value.ToLower().Contains(OriginalURLHost.ToLower()) == false)
                                     {
                                         string thisURL = "";
                                         try
                                         {
-                                            if (HTMLBodyDiv.Attributes["content"].Value.Contains(";"))
+                                            if (MetaRefreshTag.Attributes["content"].Value.Contains(";"))
                                             {
                                                 // The usual form is "0; url=http://elsewhere.example/".
-                                                string refreshTarget = HTMLBodyDiv.Attributes["content"].Value.Split(';')[1];
+                                                string refreshTarget = MetaRefreshTag.Attributes["content"].Value.Split(';')[1];
                                                 int urlAt = refreshTarget.IndexOf("url=", StringComparison.OrdinalIgnoreCase);
-                                                HTMLBodyDiv.Attributes["content"].Value = (urlAt >= 0 ? refreshTarget.Substring(urlAt + 4) : refreshTarget).Trim();
+                                                MetaRefreshTag.Attributes["content"].Value = (urlAt >= 0 ? refreshTarget.Substring(urlAt + 4) : refreshTarget).Trim();
                                             }
-                                            Uri uri = new Uri(HTMLBodyDiv.Attributes["content"].Value);
+                                            Uri uri = new Uri(MetaRefreshTag.Attributes["content"].Value);
                                             thisURL = uri.Host;
                                             DataHolder.SpamProblemsFound += 1;
                                             Problems.Add(new SpamProblem
                                             {
                                                 URLID = DataHolder.SpamProblemsFound,
                                                 URLAddress = URL,
-                                                DetailsText = "This webpage appears to be redirecting " + Helpers.getCrawlingAs() + " off your website to " + HTMLBodyDiv.Attributes["content"].Value + " using a meta tag refresh. We do not render pages when we scan so please check this is correct.",
+                                                DetailsText = "This webpage appears to be redirecting " + Helpers.getCrawlingAs() + " off your website to " + MetaRefreshTag.Attributes["content"].Value + " using a meta tag refresh. We do not render pages when we scan so please check this is correct.",
                                                 Issue = "Meta redirect (" + thisURL + ")"
                                             });
                                         }
@@ -162,17 +162,17 @@ namespace spam_finder
                     try
                     {
                         Logger.AddToActivityLog("Checking if " + URL + " has spammy content");
-                        SpammyContentCheckResult SpmmyCheck = IsItAdultOrSpammy(htmlToCheck);
+                        SpammyContentCheckResult SpammyCheck = IsItAdultOrSpammy(htmlToCheck);
 
-                        if (SpmmyCheck.Hit)
+                        if (SpammyCheck.Hit)
                         {
                             // The percentages are only set when each one passes its own threshold.
                             // A page flagged only as spammy therefore shows 0% adult.
-                            string DetailsText = "Percentage of words that are adult: " + SpmmyCheck.AdultPercentage.ToString() + "%" + Environment.NewLine;
-                            DetailsText += "Percentage of words that could be considered spammy: " + SpmmyCheck.SpamPercentage.ToString() + "%" + Environment.NewLine;
-                            DetailsText += "The following " + SpmmyCheck.Reasons.Count.ToString() + " words were found. ";
+                            string DetailsText = "Percentage of words that are adult: " + SpammyCheck.AdultPercentage.ToString() + "%" + Environment.NewLine;
+                            DetailsText += "Percentage of words that could be considered spammy: " + SpammyCheck.SpamPercentage.ToString() + "%" + Environment.NewLine;
+                            DetailsText += "The following " + SpammyCheck.Reasons.Count.ToString() + " words were found. ";
 
-                            foreach (string Word in SpmmyCheck.Reasons)
+                            foreach (string Word in SpammyCheck.Reasons)
                             {
                                 DetailsText += Word + ",";
                             }
@@ -202,9 +202,9 @@ namespace spam_finder
                     Logger.AddToActivityLog("Checking if " + URL + " has prepended or appended code");
                     try
                     {
-                        string truncheckstr = htmlToCheck.ToLower();
-                        string firstpart = truncheckstr.Split(new string[] { "<!doctype" }, StringSplitOptions.None)[0];
-                        string lastpart = truncheckstr.Split(new string[] { "</html>" }, StringSplitOptions.None)[1];
+                        string lowercaseHtml = htmlToCheck.ToLower();
+                        string firstpart = lowercaseHtml.Split(new string[] { "<!doctype" }, StringSplitOptions.None)[0];
+                        string lastpart = lowercaseHtml.Split(new string[] { "</html>" }, StringSplitOptions.None)[1];
                         // Ten or more characters before the doctype or after the closing html tag
                         // count as injected code. This means a trailing newline plus a short
                         // comment after </html> is already enough to trigger it.
@@ -233,7 +233,7 @@ namespace spam_finder
                         // Splitting on a marker that occurs twice gives three pieces, so a length
                         // above 2 means the closing tag appears more than once. The body check and
                         // the html check follow the same rule.
-                        if (truncheckstr.Split(new string[] { "</body>" }, StringSplitOptions.None).Length > 2)
+                        if (lowercaseHtml.Split(new string[] { "</body>" }, StringSplitOptions.None).Length > 2)
                         {
                             DataHolder.SpamProblemsFound += 1;
                             Problems.Add(new SpamProblem
@@ -244,7 +244,7 @@ namespace spam_finder
                                 Issue = "Two body tags"
                             });
                         }
-                        if (truncheckstr.Split(new string[] { "</html>" }, StringSplitOptions.None).Length > 2)
+                        if (lowercaseHtml.Split(new string[] { "</html>" }, StringSplitOptions.None).Length > 2)
                         {
                             DataHolder.SpamProblemsFound += 1;
                             Problems.Add(new SpamProblem
@@ -269,10 +269,10 @@ namespace spam_finder
         /// if they have no href, are not absolute URIs, fail chk.isItAHtmlFile, are not http(s), or
         /// point to a host that matches the page's own host by substring in either direction.
         /// </summary>
-        public List<SpammyLink> LinksToSpammyDomainsCheck(string htmlToCheck, string uRL, HtmlDocument HtmlDocument)
+        public List<SpammyLink> LinksToSpammyDomainsCheck(string htmlToCheck, string URL, HtmlDocument doc)
         {
             List<SpammyLink> SpammyLinks = new List<SpammyLink>();
-            HtmlNodeCollection links = HtmlDocument.DocumentNode.SelectNodes("//a");
+            HtmlNodeCollection links = doc.DocumentNode.SelectNodes("//a");
             if (links == null)
                 return SpammyLinks;
          
@@ -280,7 +280,7 @@ namespace spam_finder
             string NewURLHost = "";
             try
             {
-                Uri uri1 = new Uri(uRL);
+                Uri uri1 = new Uri(URL);
                 OriginalURLHost = uri1.Host;
             }
             catch{ return SpammyLinks; }
