@@ -35,8 +35,7 @@ namespace spam_finder
             {
                 // Each field is parsed and saved on its own, so a later bad value leaves the
                 // earlier ones already saved.
-                int RequestDelayCount = int.Parse(RequestDelayTextbox.Text);
-                Properties.Settings.Default.RequestDelayCount = RequestDelayCount;
+                Properties.Settings.Default.RequestDelayCount = int.Parse(RequestDelayTextbox.Text);
                 Properties.Settings.Default.Save();
             }
             catch (Exception)
@@ -50,8 +49,7 @@ namespace spam_finder
 
             try
             {
-                int ConcurrentRequestTaskCount = int.Parse(ConcurrentRequestTasksTextbox.Text);
-                Properties.Settings.Default.ConcurrentRequestTaskCount = ConcurrentRequestTaskCount;
+                Properties.Settings.Default.ConcurrentRequestTaskCount = int.Parse(ConcurrentRequestTasksTextbox.Text);
                 Properties.Settings.Default.Save();
             }
             catch (Exception)
@@ -64,8 +62,7 @@ namespace spam_finder
             {
                 // Any int is accepted here; the percentage is not checked against a 0 to 100
                 // range.
-                int AdultHitPercentage = int.Parse(PercertageOfAdultWordsToFlagAsHitLabelTextBox.Text);
-                Properties.Settings.Default.AdultHitPercentage = AdultHitPercentage;
+                Properties.Settings.Default.AdultHitPercentage = int.Parse(PercertageOfAdultWordsToFlagAsHitLabelTextBox.Text);
                 Properties.Settings.Default.Save();
             }
             catch (Exception)
@@ -77,8 +74,7 @@ namespace spam_finder
 
             try
             {
-                int SpamyHitPercentage = int.Parse(PercertageOfspammyWordsToFlagAsHitLabelTextBox.Text);
-                Properties.Settings.Default.SpamyHitPercentage = SpamyHitPercentage;
+                Properties.Settings.Default.SpamyHitPercentage = int.Parse(PercertageOfspammyWordsToFlagAsHitLabelTextBox.Text);
                 Properties.Settings.Default.Save();
             }
             catch (Exception )

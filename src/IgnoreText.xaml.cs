@@ -11,7 +11,7 @@ namespace spam_finder
             InitializeComponent();
             _mainWindow = mainWindow;
             // Shows the saved ignore text so it can be edited in place.
-            IgnoreTextbox.Text = Properties.Settings.Default.IgnoreText.ToString();
+            IgnoreTextbox.Text = Properties.Settings.Default.IgnoreText;
             Owner = Window.GetWindow(mainWindow);
             this.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             ShowDialog();

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 using System.Windows.Input;
 
 using MahApps.Metro.Controls;
@@ -48,9 +47,7 @@ namespace spam_finder
             try
             {
                 Label thisLabel = (Label)sender;
-                Hyperlink t = new Hyperlink();
-                t.NavigateUri = new Uri((string)thisLabel.Content);
-                ProcessStartInfo psi = new ProcessStartInfo(t.NavigateUri.ToString());
+                ProcessStartInfo psi = new ProcessStartInfo(new Uri((string)thisLabel.Content).ToString());
                 psi.UseShellExecute = true;
 
                 Process.Start(psi);
