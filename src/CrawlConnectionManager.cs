@@ -14,7 +14,7 @@ namespace spam_finder
         /// cannot both see an expired delay.
         /// </summary>
         [MethodImpl(MethodImplOptions.Synchronized)]
-        public static bool CanWeSentRequestYet()
+        public static bool CanWeSendRequestYet()
         {
             do
             {

@@ -13,7 +13,7 @@ namespace spam_finder.Tests
             CrawlConnectionManager.LastConnectionTimeForCrawl = DateTime.UtcNow;
             Stopwatch timer = Stopwatch.StartNew();
 
-            CrawlConnectionManager.CanWeSentRequestYet();
+            CrawlConnectionManager.CanWeSendRequestYet();
 
             Assert.InRange(timer.Elapsed.TotalSeconds, 0.95, 2.5);
             Assert.InRange((DateTime.UtcNow - CrawlConnectionManager.LastConnectionTimeForCrawl).TotalSeconds, 0, 0.2);
